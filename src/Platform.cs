@@ -90,9 +90,9 @@ public class Platform : PooledObject {
 		// Angular frequency from a frequency in cycles per second, for example 0.5 Hz gives about
 		// 3.14 rad/s.
 		omega = 2 * Mathf.PI * oscillationFrequency;
-		// Hooke spring constant -m*omega^2, scaled by the radius, pulling toward centerPosition;
-		// it is fixed in Awake, so later changes to the radius or mass have no effect.
-		coefficient = - omega * omega * oscillationRadius * rigidbody2D.mass;
+		// Hooke spring constant -m*omega^2, pulling toward centerPosition; it is fixed in Awake, so
+		// later changes to the frequency or mass have no effect.
+		coefficient = - omega * omega * rigidbody2D.mass;
 		camera = Camera.main;
 	}
 	

@@ -1,0 +1,6 @@
+namespace Util.Pool {
+	public interface IPool<T> {
+		T Aquire();
+		void Release(T obj);
+	}
+}
