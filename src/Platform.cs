@@ -49,7 +49,6 @@ public class Platform : PooledObject {
 		// stays fully on screen at its outermost swing.
 		float width = camera.orthographicSize * camera.aspect - hAmplitude - renderer.bounds.extents.x;
 		centerPosition = centerY * Vector2.up + Random.Range(-1f, 1f) * width * Vector2.right;
-		Vector2 initPosition = centerPosition;
 
 		// A random start angle puts each oscillating platform at a different point in its cycle.
 		float angle = Random.Range (0, 2f * Mathf.PI);
