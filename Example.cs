@@ -41,7 +41,7 @@ public static class Example {
 			Scene.Step();
 			if (step % 800 > 0) continue;
 			float y = camera.transform.position.y;
-			var inView = Scene.objects.Where(o => o.activeSelf && Math.Abs(o.transform.position.y - y) <= 5).SelectMany(o => o.components).ToList();
+			var inView = Scene.objects.Where(o => o.activeSelf && Math.Abs(o.transform.position.y - y) <= camera.orthographicSize).SelectMany(o => o.components).ToList();
 			var platforms = inView.OfType<Platform>().ToList();
 			Console.WriteLine("height {0:F0}: {1} still, {2} moving, {3} broken platforms, {4} bonuses", y, platforms.Count(p => p.normalCollider.enabled),
 				platforms.Count(p => p.movingCollider.enabled), platforms.Count(p => p.broken), inView.OfType<Bonus>().Count());
